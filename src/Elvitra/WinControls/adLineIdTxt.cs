@@ -1,0 +1,78 @@
+using System;
+using System.Windows.Forms;
+
+namespace Elvitra.WinControls
+{
+
+    public class adLineIdTxt : System.Windows.Forms.RichTextBox
+    {
+        private SendMessage d;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+
+        private System.ComponentModel.IContainer components = null;
+
+        #region Component Designer generated code
+
+        /// <summary> 
+        /// 設計工具支援所需的方法 - 不要使用程式碼編輯器修改 
+        /// 這個方法的內容。 
+        /// </summary>
+        private void InitializeComponent()
+        {
+            components = new System.ComponentModel.Container();
+        }
+        #endregion
+
+        public event SendMessage SendMessageEvent
+        {
+            add { d += value; }
+            remove { d -= value; }
+        }
+
+        public adLineIdTxt()
+        {
+            //
+            // Required for Windows Form Designer support
+            //
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Vertical scroll messages (0x115, as marked) go to subscribers before this box scrolls
+        /// itself, so a paired line-number box can replay the same action.
+        /// </summary>
+        protected override void WndProc(ref Message m)
+        {
+            if (m.Msg == 0x115) //WM_VSCROLL 
+            {
+                if (d != null)
+                    d(m);
+            }
+            base.WndProc(ref m);
+        }
+
+        public void Scroll(Message poMsg)
+        {
+            IntPtr hwnd = this.Handle;
+            // The message is retargeted at this control's handle but keeps its scroll code, so the
+            // same scroll action applies here.
+            poMsg.HWnd = this.Handle;
+            WndProc(ref poMsg);
+        }
+
+        public void NewLineNo(string pcLineNo)
+        {
+            this.AppendText(pcLineNo + "\r\n");
+        }
+
+    }
+}
