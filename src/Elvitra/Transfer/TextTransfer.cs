@@ -374,23 +374,23 @@ namespace Elvitra.Transfer
                             {
                                 if (vRange != null)
                                 {
-                                    Marshal.ReleaseComObject(vRange);
+                                    if (Marshal.IsComObject(vRange)) Marshal.ReleaseComObject(vRange);
                                     vRange = null;
                                 }
-                                Marshal.ReleaseComObject(sheet);
+                                if (Marshal.IsComObject(sheet)) Marshal.ReleaseComObject(sheet);
                                 sheet = null;
                             }
                             wbs.Close(false, missing, missing);
-                            Marshal.ReleaseComObject(wbs);
+                            if (Marshal.IsComObject(wbs)) Marshal.ReleaseComObject(wbs);
                             wbs = null;
                         }
                         wbss.Close();
-                        Marshal.ReleaseComObject(wbss);
+                        if (Marshal.IsComObject(wbss)) Marshal.ReleaseComObject(wbss);
                         wbss = null;
                     }
                     excel.Application.Workbooks.Close();
                     excel.Quit();
-                    Marshal.ReleaseComObject(excel);
+                    if (Marshal.IsComObject(excel)) Marshal.ReleaseComObject(excel);
                     excel = null;
                     GC.Collect();
                 }
@@ -556,23 +556,23 @@ namespace Elvitra.Transfer
                             {
                                 if (vRange != null)
                                 {
-                                    Marshal.ReleaseComObject(vRange);
+                                    if (Marshal.IsComObject(vRange)) Marshal.ReleaseComObject(vRange);
                                     vRange = null;
                                 }
-                                Marshal.ReleaseComObject(sheet);
+                                if (Marshal.IsComObject(sheet)) Marshal.ReleaseComObject(sheet);
                                 sheet = null;
                             }
                             wbs.Close(false, missing, missing);
-                            Marshal.ReleaseComObject(wbs);
+                            if (Marshal.IsComObject(wbs)) Marshal.ReleaseComObject(wbs);
                             wbs = null;
                         }
                         wbss.Close();
-                        Marshal.ReleaseComObject(wbss);
+                        if (Marshal.IsComObject(wbss)) Marshal.ReleaseComObject(wbss);
                         wbss = null;
                     }
                     excel.Application.Workbooks.Close();
                     excel.Quit();
-                    Marshal.ReleaseComObject(excel);
+                    if (Marshal.IsComObject(excel)) Marshal.ReleaseComObject(excel);
                     excel = null;
                     GC.Collect();
                 }

@@ -1,0 +1,60 @@
+using Elvitra.PrileRa;
+using Xunit;
+
+namespace XToken.Tests
+{
+    public class SQLTests
+    {
+        // The sample of XHelper.Memo, as SQL Server writes it.
+        const string Games = "CREATE TABLE [dbo].[tblGAMES_PLAY] (\n"
+            + "   [id] [int] IDENTITY (1, 1) NOT NULL ,\n"
+            + "   [idMode] [int] NULL ,\n"
+            + "   [cGamename] [varchar] (16) COLLATE Chinese_PRC_CI_AS NULL ,\n"
+            + "   [idPlaymode] [int] NULL ,\n"
+            + "   [cPlayname] [varchar] (16) COLLATE Chinese_PRC_CI_AS NULL ,\n"
+            + "   [cCommand] [varchar] (16) COLLATE Chinese_PRC_CI_AS NULL\n"
+            + ") ON [PRIMARY]\n";
+
+        [Fact]
+        public void SQLEntityWritesAClassWhoseIdentityIsThePrimaryKey()
+        {
+            SQLEntity entity = new SQLEntity();
+            entity.Execute(Games);
+            string code = entity.ToString();
+            Assert.Contains("public class Class_GAMES_PLAY : SQLHelper", code);
+            Assert.Contains("private int _id = 0;", code);
+            Assert.Contains("public string cGamename { set { _cGamename = (string)value; } get { return _cGamename; } }", code);
+            // The identity column is the key and is not written.
+            Assert.Contains("sql.Append(\"(idMode,cGamename,idPlaymode,cPlayname,cCommand) \");", code);
+            Assert.DoesNotContain("sql.Append(_id.ToString()", code);
+            Assert.Contains("sql.Append(\"WHERE id=\" + _id.ToString());", code);
+            Assert.Contains("sql.Append(\"'\" + _cCommand.ToString().Replace(\"'\", \"''\") + \"'\");", code);
+        }
+
+        [Fact]
+        public void SQLPageWritesCSharpAndVBPagesWithoutTheIdentityInput()
+        {
+            SQLPage page = new SQLPage();
+            page.Execute(Games);
+            string cs = page.ToString();
+            Assert.Contains("entity.id = Int32.Parse(Request.QueryString[\"id\"].ToString());", cs);
+            Assert.Contains("entity.idMode = Int32.Parse(Request.Form[\"idMode\"].ToString());", cs);
+            Assert.Contains("<input type=\"text\" id=\"cPlayname\" name=\"cPlayname\"", cs);
+            Assert.DoesNotContain("name=\"id\"", cs);
+            string vb = page.ToVB();
+            Assert.Contains("<%@ Page Language=\"VB\" AutoEventWireup=\"true\" %>", vb);
+            Assert.Contains("Dim id As Integer", vb);
+            Assert.Contains("entity.cGamename = Request.Form[\"cGamename\"]", vb);
+            Assert.DoesNotContain("name=\"id\"", vb);
+        }
+
+        [Fact]
+        public void AnEmptyTableGivesAMessage()
+        {
+            Assert.Equal("没有定义数据库表！", new SQLEntity().ToString());
+            SQLPage page = new SQLPage();
+            page.Execute("CREATE TABLE [dbo].[tblEMPTY] (\n) ON [PRIMARY]");
+            Assert.Equal("数据库表没有字段！", page.ToString());
+        }
+    }
+}
