@@ -5,7 +5,7 @@ namespace XToken.Tests
 {
     public class FortranTests
     {
-        const string ASum = "      SUBROUTINE ASUM(A, N, S)\n"
+        internal const string ASum = "      SUBROUTINE ASUM(A, N, S)\n"
             + "      REAL A(100)\n"
             + "      INTEGER N\n"
             + "      REAL S\n"

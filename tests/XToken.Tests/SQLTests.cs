@@ -6,7 +6,7 @@ namespace XToken.Tests
     public class SQLTests
     {
         // The sample of XHelper.Memo, as SQL Server writes it.
-        const string Games = "CREATE TABLE [dbo].[tblGAMES_PLAY] (\n"
+        internal const string Games = "CREATE TABLE [dbo].[tblGAMES_PLAY] (\n"
             + "   [id] [int] IDENTITY (1, 1) NOT NULL ,\n"
             + "   [idMode] [int] NULL ,\n"
             + "   [cGamename] [varchar] (16) COLLATE Chinese_PRC_CI_AS NULL ,\n"
