@@ -46,5 +46,14 @@ namespace XToken.Tests
             Assert.Equal("!您没有输入任何有效程序!", new Fortran77_C().Execute(1000, "C     ONLY A COMMENT\n\n"));
             Assert.Equal("!输入的程序必须是SUBROUTINE或FUNCTION开始!", new Fortran77_C().Execute(1000, "      PROGRAM MAIN\n      END\n"));
         }
+
+        [Fact]
+        public void ADoLoopWithSpacesKeepsItsBounds()
+        {
+            string cs = new Fortran77_C().Execute(1000, ASum.Replace("DO 10 I=1,N", "DO 10 I = 1, N"));
+            Assert.Contains("for(int I=1; I<=N; I++) {", cs);
+            cs = new Fortran77_C().Execute(1000, ASum.Replace("DO 10 I=1,N", "DO 10 I = 1, N, 2"));
+            Assert.Contains("for(int I=1; I<=N; I+=2) {", cs);
+        }
     }
 }

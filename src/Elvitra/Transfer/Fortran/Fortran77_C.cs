@@ -625,7 +625,7 @@ namespace Elvitra.Transfer.Fortran
         {
             string instr = inputString.Replace("=", " ");
             instr = instr.Replace(",", " ");
-            string[] strs = instr.Split(' ');
+            string[] strs = PureLine(instr).Split(' ');
             VarsInfo vf = (VarsInfo)hashOfvars[strs[2]];
             string step = "1";
             if (strs.Length == 6) step = strs[5];
