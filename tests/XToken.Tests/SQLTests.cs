@@ -56,5 +56,29 @@ namespace XToken.Tests
             page.Execute("CREATE TABLE [dbo].[tblEMPTY] (\n) ON [PRIMARY]");
             Assert.Equal("数据库表没有字段！", page.ToString());
         }
+
+        [Fact]
+        public void UnicodeStringAndRealColumnsGetMembersAndInputs()
+        {
+            const string news = "CREATE TABLE [dbo].[tblNEWS] (\n"
+                + "   [id] [int] IDENTITY (1, 1) NOT NULL ,\n"
+                + "   [cTitle] [nvarchar] (40) NULL ,\n"
+                + "   [cCode] [nchar] (4) NULL ,\n"
+                + "   [fRate] [real] NULL\n"
+                + ") ON [PRIMARY]\n";
+            SQLEntity entity = new SQLEntity();
+            entity.Execute(news);
+            string code = entity.ToString();
+            Assert.Contains("private string _cTitle = String.Empty;", code);
+            Assert.Contains("private string _cCode = String.Empty;", code);
+            Assert.Contains("private double _fRate = 0.0;", code);
+            Assert.Contains("public double fRate { set { _fRate = Double.Parse(value.ToString()); } get { return _fRate; } }", code);
+            SQLPage page = new SQLPage();
+            page.Execute(news);
+            string cs = page.ToString();
+            Assert.Contains("<input type=\"text\" id=\"cTitle\" name=\"cTitle\"", cs);
+            Assert.Contains("<input type=\"text\" id=\"cCode\" name=\"cCode\"", cs);
+            Assert.Contains("entity.fRate = Double.Parse(Request.Form[\"fRate\"].ToString());", cs);
+        }
     }
 }

@@ -92,6 +92,7 @@ namespace Elvitra.PrileRa
                 else if (Typename=="money") return true;
                 else if (Typename=="numeric") return true;
                 else if (Typename=="decimal") return true;
+                else if (Typename=="real") return true;
                 return false;
             }
         }
@@ -242,6 +243,8 @@ namespace Elvitra.PrileRa
                             "text,4",
                             "char,0",   
 			                "varchar,0",
+                            "nchar,0",
+                            "nvarchar,0",
                             "bigint,8",		
                             /* 关键字判断 */
                             "datetimestamp,8",
