@@ -9,7 +9,7 @@ namespace XToken.Tests
 {
     public class TextTransferTests
     {
-        static string Lines(params string[] lines)
+        internal static string Lines(params string[] lines)
         {
             return string.Join(Environment.NewLine, lines) + Environment.NewLine;
         }

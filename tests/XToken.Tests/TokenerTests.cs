@@ -1,4 +1,3 @@
-using System;
 using Elvitra.Transfer;
 using Xunit;
 
@@ -8,17 +7,12 @@ namespace XToken.Tests
     {
         const string Source = "#include <stdio.h>\n/* sum\n   of i */\nint main() {\n\n  // loop\n  for (i = 0; i <= 10; i++) s += i; /* add */\n  printf(\"%d\\n\", s);\n}\n";
 
-        static string Lines(params string[] lines)
-        {
-            return string.Join(Environment.NewLine, lines) + Environment.NewLine;
-        }
-
         [Fact]
         public void ExecuteSplitsCIntoTokensAndKeepsComments()
         {
             Tokener tokener = new Tokener();
             tokener.LanguageName = "C";
-            Assert.Equal(Lines("#include <stdio.h>",
+            Assert.Equal(TextTransferTests.Lines("#include <stdio.h>",
                 "// of i ",
                 "      int main ( ) { ",
                 "",
@@ -34,7 +28,7 @@ namespace XToken.Tests
         {
             Tokener tokener = new Tokener();
             tokener.LanguageName = "C";
-            Assert.Equal(Lines("#include <stdio.h>",
+            Assert.Equal(TextTransferTests.Lines("#include <stdio.h>",
                 "      int main ( ) { ",
                 "      for ( i = 0 ; i < = 10 ; i + + ) s + = i ; ",
                 "      printf ( \"%d\\n\" , s ) ; ",
