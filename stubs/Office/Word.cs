@@ -7,9 +7,7 @@ namespace Microsoft.Office.Interop.Word
 {
     public enum WdSaveOptions
     {
-        wdDoNotSaveChanges = 0,
-        wdPromptToSaveChanges = -2,
-        wdSaveChanges = -1
+        wdPromptToSaveChanges = -2
     }
 
     public interface _Application
