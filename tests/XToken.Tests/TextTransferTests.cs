@@ -34,9 +34,16 @@ namespace XToken.Tests
         }
 
         [Fact]
+        public void Text2PHPAndPerlEndStatementsAndPrintDollarsAndAtsAsText()
+        {
+            Assert.Equal(Lines("echo \"price \\$x<br>\";", "echo \"b<br>\";"), TextTransfer.Text2PHP(false, "price $x\nb"));
+            Assert.Equal(Lines("print \"a\\@b.com \\$x<br>\";", "print \"b<br>\";"), TextTransfer.Text2Perl(false, "a@b.com $x\nb"));
+        }
+
+        [Fact]
         public void Text2HtmlEndsEachLineWithBreak()
         {
-            Assert.Equal(Lines("a<br>", "<br>", "b<br>"), TextTransfer.Text2Html(true, "a\n\nb"));
+            Assert.Equal(Lines("a<br>", "<br>", "b<br>"), TextTransfer.Text2Html(false, "a\n\nb"));
         }
 
         [Fact]
@@ -61,11 +68,15 @@ namespace XToken.Tests
             string result = TextTransfer.Text2BASE64("6jkjf8sfskln\n" + text);
             DESCryptoServiceProvider des = new DESCryptoServiceProvider();
             byte[] data = Convert.FromBase64String(result);
-            byte[] plain = des.CreateDecryptor(Encoding.UTF8.GetBytes("6jkjf8sf"), new byte[8]).TransformFinalBlock(data, 0, data.Length);
+            // The public key (IV) is the one that XHelper.Memo tells the user.
+            byte[] iv = { 0x21, 0x43, 0x65, 0x87, 0xA0, 0xAB, 0xCD, 0xEF };
+            byte[] plain = des.CreateDecryptor(Encoding.UTF8.GetBytes("6jkjf8sf"), iv).TransformFinalBlock(data, 0, data.Length);
             Assert.Equal(text, Encoding.UTF8.GetString(plain));
 
             Assert.Equal("请输入私钥与加密字符串", TextTransfer.Text2BASE64("6jkjf8sfskln"));
             Assert.Equal("第1行输入的私钥必须超过8个字母", TextTransfer.Text2BASE64("short\ntext"));
+            // Eight hanzi make a key of 24 bytes, which DES refuses: the text must not come back as if encrypted.
+            Assert.StartsWith("加密失败:", TextTransfer.Text2BASE64("密码密码密码密码\ntext"));
         }
 
         [Fact]
@@ -82,6 +93,8 @@ namespace XToken.Tests
             Assert.Equal("\n<html>\n<table>\n   <tr><td>a</td></tr>\n   <div>\n      <div>text</div>\n   </div>\n</table>"
                 + "\n<script>\n  if (a) {\n      b();\n  }\n</script>\n</html>",
                 TextTransfer.Html2Html(false, html).Replace("\r", ""));
+            // Lines of text that follow each other keep a space between them.
+            Assert.Equal("\n<div>line one line two</div>", TextTransfer.Html2Html(false, "<div>\nline one\nline two\n</div>\n").Replace("\r", ""));
         }
 
         [Fact]
@@ -95,6 +108,8 @@ namespace XToken.Tests
                 File.WriteAllText(doc, "第一段 \n第二段\n");
                 File.WriteAllText(xls, "名称\t数量\n苹果\t3\n梨\n");
                 File.WriteAllText(ppt, "标题\n第一页\n\n第二页\n");
+                string column = Path.Combine(dir, "b.xls");
+                File.WriteAllText(column, "甲\n乙\n");
 
                 Assert.Equal(Lines("第一段", "第二段"), TextTransfer.Office2Text(doc));
                 Assert.Equal(Lines("名称 数量 ", "苹果 3 ", "梨  "), TextTransfer.Office2Text(xls));
@@ -102,6 +117,8 @@ namespace XToken.Tests
 
                 Assert.Contains(Lines("<body>", "第一段<br>", "第二段<br>", "</body>"), TextTransfer.Office2Html(doc));
                 Assert.Contains(Lines("<tr>", "<td>梨</td>", "<td></td>", "</tr>", "</table>"), TextTransfer.Office2Html(xls));
+                // A sheet of one column is a table too.
+                Assert.Contains(Lines("<tr>", "<td>甲</td>", "</tr>", "<tr>", "<td>乙</td>", "</tr>", "</table>"), TextTransfer.Office2Html(column));
                 Assert.Contains(Lines("<div id=\"Presentation\">", "标题", "第一页", "</div>", "<div id=\"Presentation\">", "第二页", "</div>"),
                     TextTransfer.Office2Html(ppt));
 

@@ -12,7 +12,7 @@ namespace Elvitra.Transfer
 {
     public static class TextTransfer
     {
-        static byte[] PublicKeys = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
+        static byte[] PublicKeys = { 0x21, 0x43, 0x65, 0x87, 0xA0, 0xAB, 0xCD, 0xEF };
 
         #region 私有函数
         static string PureLine(string language, string v)
@@ -24,6 +24,9 @@ namespace Elvitra.Transfer
                 s = s.Replace("\\", "\\\\");
                 s = s.Replace("\"", "\\\"");
             }
+            // PHP和Perl的双引号字符串会展开$变量，Perl还会展开@数组
+            if (language == "php" || language == "perl") s = s.Replace("$", "\\$");
+            if (language == "perl") s = s.Replace("@", "\\@");
             s = s.Replace("\r", "");
             return s.TrimEnd();
         }
@@ -70,7 +73,7 @@ namespace Elvitra.Transfer
             foreach (string i in a)
             {
                 if (delSpace && i.Trim() == "") continue;
-                sb.AppendLine("echo \"" + PureLine("php", i) + "<br>\"");
+                sb.AppendLine("echo \"" + PureLine("php", i) + "<br>\";");
             }
             return sb.ToString();
         }
@@ -96,7 +99,7 @@ namespace Elvitra.Transfer
             foreach (string i in a)
             {
                 if (delSpace && i.Trim() == "") continue;
-                sb.AppendLine("print \"" + PureLine("perl", i) + "<br>\"");
+                sb.AppendLine("print \"" + PureLine("perl", i) + "<br>\";");
             }
             return sb.ToString();
         }
@@ -178,6 +181,7 @@ namespace Elvitra.Transfer
             StringBuilder sb = new StringBuilder();
             foreach (string i in a)
             {
+                if (delSpace && i.Trim() == "") continue;
                 sb.AppendLine(i + "<br>");
             }
             return sb.ToString();
@@ -239,8 +243,8 @@ namespace Elvitra.Transfer
                 mCStream.FlushFinalBlock();
 
                 return Convert.ToBase64String(mStream.ToArray());
-            }catch{
-                return src ;
+            }catch (Exception f){
+                return "加密失败:" + f.Message;
             }
             
         }
@@ -517,7 +521,7 @@ namespace Elvitra.Transfer
                     if (sheet == null) break;
                     int rows = sheet.UsedRange.Rows.Count;
                     int columns = sheet.UsedRange.Columns.Count;
-                    if (rows < 2 || columns < 2) break;
+                    if (rows < 1 || columns < 1) break;
 
                     sb.AppendLine("<table width=\"100%\" cellpadding=0 cellspacing=0 border=1 bordercolor=\"#888888\" style=\"border-collapse:collapse;padding:4px;\">");
 
@@ -765,6 +769,8 @@ namespace Elvitra.Transfer
                     }
                     else
                     {
+                        // 连续的文本行之间以空格分开
+                        if (t == "A") sb.Append(" ");
                         sb.Append(w);
                         t = "A";
                     }
