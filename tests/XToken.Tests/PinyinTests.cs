@@ -22,6 +22,9 @@ namespace XToken.Tests
             Assert.Equal("", Pinyin.MakeSpellCode("、", "", 0));
             // A full-width letter gives its ASCII letter.
             Assert.Equal(" A ", Pinyin.Convert("Ａ"));
+            // A full-width mark is kept when unicode letters are, as its ASCII mark is.
+            Assert.Equal(" Ni , Hao ", Pinyin.Convert("你，好"));
+            Assert.Equal("", Pinyin.MakeSpellCode("，", "", 0));
             // The numbered signs of row 162 give the text they stand for.
             Assert.Equal(" (1) 3 XII ", Pinyin.Convert("⑴③Ⅻ"));
         }

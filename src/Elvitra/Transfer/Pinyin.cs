@@ -102,7 +102,7 @@ namespace Elvitra.Transfer
 								word = ((char)(bytes[i + 1] - 128)).ToString();
 								var c = word[0];
 								var isLetterOrDigit = (c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9');
-								if ((options & SpellOptions.EnableUnicodeLetter) == SpellOptions.EnableUnicodeLetter && !isLetterOrDigit)
+								if ((options & SpellOptions.EnableUnicodeLetter) != SpellOptions.EnableUnicodeLetter && !isLetterOrDigit)
 								{
 									word = string.Empty;
 								}
@@ -125,6 +125,7 @@ namespace Elvitra.Transfer
 							break;
 
 						case 166:
+							word = string.Empty;
 							break;
 
 						default:
