@@ -13,6 +13,7 @@ namespace XToken.Tests
             Tokener tokener = new Tokener();
             tokener.LanguageName = "C";
             Assert.Equal(TextTransferTests.Lines("#include <stdio.h>",
+                "//  sum",
                 "// of i ",
                 "      int main ( ) { ",
                 "",
@@ -33,6 +34,26 @@ namespace XToken.Tests
                 "      for ( i = 0 ; i < = 10 ; i + + ) s + = i ; ",
                 "      printf ( \"%d\\n\" , s ) ; ",
                 "      } "), tokener.Execute(Source, true, true));
+        }
+
+        [Fact]
+        public void CSharpBlockCommentsAreCommentsAndAnAtStartsAWord()
+        {
+            Tokener tokener = new Tokener();
+            tokener.LanguageName = "C#";
+            Assert.Equal(TextTransferTests.Lines("      @ \"c:\\dir\" ; ", "      x = 99999999999 ; "),
+                tokener.Execute("/* path\n   x = 1; */\n@\"c:\\dir\";\nx = 99999999999;\n", true, true));
+        }
+
+        [Fact]
+        public void FortranOperatorsAndPascalBackslashesKeepTheRestOfTheLine()
+        {
+            Tokener tokener = new Tokener();
+            tokener.LanguageName = "FORTRAN77";
+            Assert.Equal(TextTransferTests.Lines("      IF ( A ! = B & & ! L ) X = 1 "),
+                tokener.Execute("      IF (A .NE. B .AND. .NOT. L) X = 1\n", true, true));
+            tokener.LanguageName = "PASCAL";
+            Assert.Equal(TextTransferTests.Lines("      s : = 'c:\\' ; x : = 1 ; "), tokener.Execute("s := 'c:\\'; x := 1;\n", true, true));
         }
     }
 }

@@ -142,6 +142,7 @@ namespace Elvitra.Transfer
         }
         private bool Line_MarkBlockBegin(string v)
         {            
+            if (LanguageName == "C#") if (v.StartsWith("/*")) return true;
             if (LanguageName == "C") if (v.StartsWith("/*")) return true;
             if (LanguageName == "JAVA") if (v.StartsWith("/*")) return true;
             if (LanguageName == "JAVASCRIPT") if (v.StartsWith("/*")) return true;
@@ -151,6 +152,7 @@ namespace Elvitra.Transfer
         }
         private bool Line_MarkBlockEnd(string v)
         {
+            if (LanguageName == "C#") if (v.EndsWith("*/")) return true;
             if (LanguageName == "C") if (v.EndsWith("*/")) return true;
             if (LanguageName == "JAVA") if (v.EndsWith("*/")) return true;
             if (LanguageName == "JAVASCRIPT") if (v.EndsWith("*/")) return true;
@@ -189,7 +191,7 @@ namespace Elvitra.Transfer
 
         private bool Char_IsAlter(char v)
         {
-            if (LanguageName.Contains("C") || LanguageName.Contains("JAVA"))
+            if (LanguageName == "C#" || LanguageName == "C" || LanguageName.Contains("JAVA"))
                 if (v == '\\') return true;
 
             return false;
@@ -266,9 +268,10 @@ namespace Elvitra.Transfer
                 if (tk.Count == 1)
                 {
                     // Word_PureNumber keeps only digits and '@', so "1.5" yields "15", does not
-                    // match, and is treated as a word.
-                    if (Word_PureNumber(str) == str)
-                        tk.Add(string.Format("{0:D5}", int.Parse(str)));
+                    // match, and is treated as a word; so are "@" and numbers too large for an int.
+                    int label;
+                    if (Word_PureNumber(str) == str && int.TryParse(str, out label))
+                        tk.Add(string.Format("{0:D5}", label));
                     else
                         tk.Add("      " + str);
                     return "";
@@ -284,8 +287,10 @@ namespace Elvitra.Transfer
         /// </summary>
         private ArrayList Line_Token(int idx, string v)
         {
-            v = Line_Preprocess(v);
+            // Comments are cut first, so the '!' that .NE. and .NOT. turn into is not taken
+            // for a Fortran comment.
             v = Line_Removemark(v);
+            v = Line_Preprocess(v);
 
             char[] cs = v.ToCharArray();
             ArrayList tk = new ArrayList();
@@ -320,9 +325,8 @@ namespace Elvitra.Transfer
                     i++;
                     while (i < cs.Length)
                     {
-                        // For language names containing "C" or "JAVA", a backslash and the next
-                        // character are taken as a pair, so an escaped quote does not close the
-                        // literal.
+                        // For C#, C and the JAVA languages, a backslash and the next character are
+                        // taken as a pair, so an escaped quote does not close the literal.
                         if (Char_IsAlter(cs[i]) && i + 1 < cs.Length)
                         {
                             ts = ts + cs[i].ToString() + cs[i + 1].ToString();
@@ -447,10 +451,10 @@ namespace Elvitra.Transfer
                     }                    
                     else if (Line_MarkBlockBegin(t))   // block comment begin
                     {                        
+                        if (!delMarks) buf.AppendLine(Transfer_Marks(t));
                         // A block opened and closed on one line does not enter block mode.
                         if (Line_MarkBlockEnd(t))  // *//
                         {
-                            if (!delMarks) buf.AppendLine(Transfer_Marks(t));                            
                             marksmodel = false;
                         }
                         else marksmodel = true;
