@@ -32,5 +32,22 @@ namespace XToken.Tests
             // The link runs down from the first node's bottom to the second node's top.
             Assert.Equal(Color.Black.ToArgb(), bmp.GetPixel(150, (int)(first.HotPoints[1].Y + second.HotPoints[0].Y) / 2).ToArgb());
         }
+
+        [Fact]
+        public void AStopNodeIsASymmetricTrapezoidWiderAtTheTop()
+        {
+            FlowNode stop = new FlowNode();
+            stop.Type = "STOP";
+            stop.Top = new PointF(150, 10);
+            stop.Text = "STOP";
+
+            Bitmap bmp = FlowChart.Execute(300, 100, new ArrayList { stop }, new ArrayList());
+
+            // 120 wide and 60 high: the top edge runs from 80 to 220, the bottom one from 100 to 200.
+            Assert.Equal(Color.FromArgb(200, 200, 200).ToArgb(), bmp.GetPixel(85, 14).ToArgb());
+            Assert.Equal(Color.FromArgb(200, 200, 200).ToArgb(), bmp.GetPixel(215, 14).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(95, 66).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(205, 66).ToArgb());
+        }
     }
 }

@@ -97,10 +97,10 @@ namespace Elvitra.Transfer
 
         static private void FW_STOP(Graphics g, FlowNode node)
         {
-            PointF p1 = new PointF(node.Top.X - node.Boundary.Width / 2 + 10, node.Top.Y);
+            PointF p1 = new PointF(node.Top.X - node.Boundary.Width / 2 - 10, node.Top.Y);
             PointF p2 = new PointF(node.Top.X + node.Boundary.Width / 2 + 10, node.Top.Y);
             PointF p3 = new PointF(node.Top.X + node.Boundary.Width / 2 - 10, node.Top.Y + node.Boundary.Height);
-            PointF p4 = new PointF(node.Top.X - node.Boundary.Width / 2 - 10, node.Top.Y + node.Boundary.Height);
+            PointF p4 = new PointF(node.Top.X - node.Boundary.Width / 2 + 10, node.Top.Y + node.Boundary.Height);
 
             PointF[] poly = { p1, p2, p3, p4 };
 
@@ -112,10 +112,10 @@ namespace Elvitra.Transfer
         {
             RectangleF rect = new RectangleF((float)(node.Top.X - node.Boundary.Width / 2), (float)node.Top.Y, (float)node.Boundary.Width, (float)node.Boundary.Height);
 
-            // The outline is drawn before the fill, so the fill covers the inner half of the
-            // 2-unit border.
-            g.DrawEllipse(new Pen(Color.FromArgb(100, 100, 192), LineWidth), rect);
+            // The fill is painted before the outline, as FW_SHAPE does, so the whole 2-unit border
+            // stays visible.
             g.FillEllipse(new SolidBrush(Color.FromArgb(200, 200, 240)), rect);
+            g.DrawEllipse(new Pen(Color.FromArgb(100, 100, 192), LineWidth), rect);
             g.DrawString(node.Text, new Font(FontName, FontSize), new SolidBrush(Color.Black), node.Center.X - node.Text.Length * 3, node.Center.Y - 6);
         }
 
@@ -237,6 +237,7 @@ namespace Elvitra.Transfer
                 FW_LINK(g, l.Start, l.From, l.End, l.To);
             }
 
+            g.Dispose();
             return bmp;
         }
 
