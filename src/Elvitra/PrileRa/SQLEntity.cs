@@ -170,10 +170,10 @@ namespace Elvitra.PrileRa {
 			}
 			sb.AppendLine("         }");
 			sb.AppendLine("         int rsl = 0;");
-			sb.AppendLine("         SqlDataReader sr = SQLHelper.ExecuteReader(sql.ToString());");
+			// The reader is disposed on every path; if Read() fails 0 is returned as the failure value.
+			sb.AppendLine("         using (SqlDataReader sr = SQLHelper.ExecuteReader(sql.ToString()))");
 			sb.AppendLine("         if(sr.Read())");
 			sb.AppendLine("         {");
-			// If Read() fails the reader is left open and 0 is returned as the failure value.
 			sb.AppendLine("            rsl = Int32.Parse(sr[0].ToString());");
 			sb.AppendLine("            sr.Close();");
 			sb.AppendLine("         }");
@@ -184,11 +184,11 @@ namespace Elvitra.PrileRa {
 			sb.AppendLine("      /// 修改记录Update ");
 			sb.AppendLine("      /// </summary>");
 			sb.AppendLine("      /// <return>成功返回1，失败返回0</return>");
-			sb.AppendLine("      public void Update()");
+			sb.AppendLine("      public int Update()");
 			sb.AppendLine("      {");
 			// Update, Delete and Load all need the primary key set to a positive value first;
 			// otherwise they do nothing.
-			sb.AppendLine("         if(_" + Primary + "<=0) return;");
+			sb.AppendLine("         if(_" + Primary + "<=0) return 0;");
 			sb.AppendLine("         StringBuilder sql = new StringBuilder();");
 			sb.AppendLine("         if(OperationMethod==\"sql\")");
 			sb.AppendLine("         {");
@@ -214,6 +214,11 @@ namespace Elvitra.PrileRa {
 			sb.AppendLine("         else");
 			sb.AppendLine("         {");
 			sb.AppendLine("            sql.Append(\"EXEC [dbo].[" + Prefix + "_Update] \");");
+			// The key goes first when it is not among the Operated values, so the procedure knows
+			// which row to update.
+			for (int i = 0; i < Count; i++)
+				if (Fields[i].Name == Primary && Fields[i].Operated != "true")
+					sb.AppendLine("            sql.Append(_" + Primary + ".ToString() + \",\");");
 			for (int i = 0; i < Count; i++) {
 				field = Fields[i];
 				string conjoint;
@@ -230,8 +235,9 @@ namespace Elvitra.PrileRa {
 			sb.AppendLine("         }");
 			sb.AppendLine("         try {");
 			sb.AppendLine("            SQLHelper.ExecuteSql(sql.ToString());");
+			sb.AppendLine("            return 1;");
 			sb.AppendLine("         }");
-			sb.AppendLine("         catch (Exception e) { }");
+			sb.AppendLine("         catch (Exception e) { return 0; }");
 			sb.AppendLine("      }");
 
 			sb.AppendLine("");
@@ -239,9 +245,9 @@ namespace Elvitra.PrileRa {
 			sb.AppendLine("      /// 删除记录Delete(事先指定" + Primary + ") ");
 			sb.AppendLine("      /// </summary>");
 			sb.AppendLine("      /// <return>成功返回1，失败返回0</return>");
-			sb.AppendLine("      public void Delete()");
+			sb.AppendLine("      public int Delete()");
 			sb.AppendLine("      {");
-			sb.AppendLine("         if(_" + Primary + "<=0) return;");
+			sb.AppendLine("         if(_" + Primary + "<=0) return 0;");
 			sb.AppendLine("         string sql = \"\";");
 			sb.AppendLine("         if(OperationMethod==\"sql\")");
 			sb.AppendLine("         {");
@@ -254,8 +260,9 @@ namespace Elvitra.PrileRa {
 			sb.AppendLine("         }");
 			sb.AppendLine("         try {");
 			sb.AppendLine("            SQLHelper.ExecuteSql(sql.ToString());");
+			sb.AppendLine("            return 1;");
 			sb.AppendLine("         }");
-			sb.AppendLine("         catch (Exception e) { }");
+			sb.AppendLine("         catch (Exception e) { return 0; }");
 			sb.AppendLine("      }");
 			sb.AppendLine("");
 			sb.AppendLine("      /// <summary>");
@@ -276,24 +283,27 @@ namespace Elvitra.PrileRa {
 			// The List procedure takes a column name, a value and two empty string arguments.
 			sb.AppendLine("            sql = \"EXEC [dbo].[" + Prefix + "_List] " + Primary + ",\" + _" + Primary + ".ToString() + \",'','" + "'" + "\";");
 			sb.AppendLine("         }");
-			sb.AppendLine("         SqlDataReader sr = SQLHelper.ExecuteReader(sql);");
+			// The reader is disposed on every path, also when no row matches.
+			sb.AppendLine("         using (SqlDataReader sr = SQLHelper.ExecuteReader(sql))");
 			sb.AppendLine("         if(sr.Read())");
 			sb.AppendLine("         {");
 			for (int i = 0; i < Count; i++) {
 				field = Fields[i];
+				// A NULL number or date keeps the member's default, as Parse cannot read it.
+				string notNull = "if(sr[\"" + field.Name + "\"] != DBNull.Value) ";
 				if (field.IsDigital) {
 					// Values are read by column name, so each field name must match a column in
 					// the result.
-					sb.AppendLine("            _" + field.Name + " = Int32.Parse(sr[\"" + field.Name + "\"].ToString());");
+					sb.AppendLine("            " + notNull + "_" + field.Name + " = Int32.Parse(sr[\"" + field.Name + "\"].ToString());");
 				}
 				if (field.IsFloat) {
-					sb.AppendLine("            _" + field.Name + " = Double.Parse(sr[\"" + field.Name + "\"].ToString());");
+					sb.AppendLine("            " + notNull + "_" + field.Name + " = Double.Parse(sr[\"" + field.Name + "\"].ToString());");
 				}
 				if (field.IsString || field.IsText) {
 					sb.AppendLine("            _" + field.Name + " = sr[\"" + field.Name + "\"].ToString();");
 				}
 				if (field.IsDateTime) {
-					sb.AppendLine("            _" + field.Name + " = DateTime.Parse(sr[\"" + field.Name + "\"].ToString());");
+					sb.AppendLine("            " + notNull + "_" + field.Name + " = DateTime.Parse(sr[\"" + field.Name + "\"].ToString());");
 				}
 			}
 			sb.AppendLine("            sr.Close();");
@@ -326,7 +336,7 @@ namespace Elvitra.PrileRa {
 			sb.AppendLine("            sb.AppendLine(\"<tr>\");");
 			for (int i = 0; i < Count; i++) {
 				field = Fields[i];
-				sb.AppendLine("            sb.AppendLine(\"<td>\" + sr[\"" + field.Name + "\"].ToString() + \"</td>\");");
+				sb.AppendLine("            sb.AppendLine(\"<td>\" + System.Web.HttpUtility.HtmlEncode(sr[\"" + field.Name + "\"].ToString()) + \"</td>\");");
 			}
 			sb.AppendLine("            sb.AppendLine(\"</tr>\");");
 			sb.AppendLine("         }");

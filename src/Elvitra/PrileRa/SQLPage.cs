@@ -75,9 +75,9 @@ namespace Elvitra.PrileRa
                 }
             }
             oCS.AppendLine("   // 执行修改或添加操作");
-            // Any posted Operation value other than "update" leads to Insert.
-            oCS.AppendLine("   if(Request.Form[\"Operation\"] != null) {");
-            oCS.AppendLine("      if(Request.Form[\"Operation\"].ToString() == \"update\") entity.Update();");
+            // Any posted TableOperation value other than "update" leads to Insert.
+            oCS.AppendLine("   if(Request.Form[\"TableOperation\"] != null) {");
+            oCS.AppendLine("      if(Request.Form[\"TableOperation\"].ToString() == \"update\") entity.Update();");
             oCS.AppendLine("      else entity.Insert();");
             oCS.AppendLine("   }");
             oCS.AppendLine("}");
@@ -97,8 +97,9 @@ namespace Elvitra.PrileRa
             oCS.AppendLine("");
             oCS.AppendLine("<div style=\"width:918px;padding:20px;padding-top:10px;text-align:left;font-size:12px;font-family:verdana,宋体;color:#000033;background-color:#FFFFFF;\">");
             oCS.AppendLine("<table width=\"918\" cellpadding=\"0\" cellspacing=\"0\" border=\"1\" bordercolor=\"#666666\" style=\"border-collapse:collapse;padding:4px;\">");
-            // The form posts back to the same page, so Page_Load handles both showing and saving.
-            oCS.AppendLine("<form id=\"form1\" name=\"form1\" action=\"" + this.Name + ".aspx\" method=\"post\">");
+            // The form posts back to the same page with the record's key, so Page_Load handles both
+            // showing and saving, and an edited record is loaded and updated.
+            oCS.AppendLine("<form id=\"form1\" name=\"form1\" action=\"" + this.Name + ".aspx?" + this.Primary + "=<% =entity." + this.Primary + " %>\" method=\"post\">");
             // The link has no query string, so it reopens the page with no key and an empty
             // entity.
             oCS.AppendLine("<tr><td></td><td><a href=\"" + this.Name + ".aspx\">新建</a><input type=\"hidden\" id=\"TableOperation\" name=\"TableOperation\" value=\"<% =operation %>\"></td></tr>");
@@ -114,6 +115,8 @@ namespace Elvitra.PrileRa
                     oCS.AppendLine("</tr>");
                 }
             }
+            // A form of several text boxes is sent only through a submit button.
+            oCS.AppendLine("<tr><td></td><td><input type=\"submit\" value=\"保存\"></td></tr>");
             oCS.AppendLine("</form>");
             oCS.AppendLine("</table>");
             oCS.AppendLine("<br>");
@@ -140,23 +143,23 @@ namespace Elvitra.PrileRa
             oCS.AppendLine("Dim operation As String");
             oCS.AppendLine("Dim entity As New Class_" + this.Name + "()");
             oCS.AppendLine("Private Sub Page_Load(ByVal sender As System.Object, ByVal e As System.EventArgs)");
-            oCS.AppendLine("   operation = ''");
+            oCS.AppendLine("   operation = \"\"");
             oCS.AppendLine("   entity = new Class_" + this.Name + "()");
             oCS.AppendLine("   Dim " + this.Primary + " As Integer");
             oCS.AppendLine("   " + this.Primary + " = 0");
-            oCS.AppendLine("   If (Request.QueryString[\"" + this.Primary + "\"] <> '') then");
-            oCS.AppendLine("      entity." + this.Primary + " = CInt(Request.QueryString[\"" + this.Primary + "\"])");
+            oCS.AppendLine("   If (Request.QueryString(\"" + this.Primary + "\") <> \"\") then");
+            oCS.AppendLine("      entity." + this.Primary + " = CInt(Request.QueryString(\"" + this.Primary + "\"))");
             oCS.AppendLine("   End If");
             oCS.AppendLine("   ' 删除信息");
-            oCS.AppendLine("   If(Request.QueryString[\"opr\"] <> '') Then");
-            oCS.AppendLine("      If(Request.QueryString[\"opr\"] = \"delete\") Then");
+            oCS.AppendLine("   If(Request.QueryString(\"opr\") <> \"\") Then");
+            oCS.AppendLine("      If(Request.QueryString(\"opr\") = \"delete\") Then");
             oCS.AppendLine("         entity.Delete()");
             oCS.AppendLine("      End If");
             oCS.AppendLine("   End If");
             oCS.AppendLine("   ' 调入数据");
             oCS.AppendLine("   If(entity." + this.Primary + " > 0) Then");
             oCS.AppendLine("      entity.Load()");
-            oCS.AppendLine("      operation=\"update\"; ");
+            oCS.AppendLine("      operation=\"update\"");
             oCS.AppendLine("   End If");
             oCS.AppendLine("   ' 读取提交数据");
             for(int i = 0; i < Count; i++)
@@ -164,22 +167,22 @@ namespace Elvitra.PrileRa
                 if(this.Fields[i].Operated == "true")
                 {
                     SQLField field = this.Fields[i];
-                    oCS.AppendLine("   If(Request.Form[\"" + this.Fields[i].Name + "\"] <> '') Then");
+                    oCS.AppendLine("   If(Request.Form(\"" + this.Fields[i].Name + "\") <> \"\") Then");
                     if(field.IsDigital)
-                        oCS.AppendLine("      entity." + field.Name + " = CInt(Request.Form[\"" + this.Fields[i].Name + "\"]);");
+                        oCS.AppendLine("      entity." + field.Name + " = CInt(Request.Form(\"" + this.Fields[i].Name + "\"))");
                     if(field.IsFloat)
-                        oCS.AppendLine("      entity." + field.Name + " = CDouble(Request.Form[\"" + this.Fields[i].Name + "\"])");
+                        oCS.AppendLine("      entity." + field.Name + " = CDbl(Request.Form(\"" + this.Fields[i].Name + "\"))");
                     if(field.IsString || field.IsText)
-                        oCS.AppendLine("      entity." + field.Name + " = Request.Form[\"" + field.Name + "\"]");
+                        oCS.AppendLine("      entity." + field.Name + " = Request.Form(\"" + field.Name + "\")");
                     if(field.IsDateTime)
-                        oCS.AppendLine("      entity." + field.Name + " = CDateTime(Request.Form[\"" + this.Fields[i].Name + "\"])");
+                        oCS.AppendLine("      entity." + field.Name + " = CDate(Request.Form(\"" + this.Fields[i].Name + "\"))");
                     oCS.AppendLine("   End If");
                 }
             }
 
             oCS.AppendLine("   ' 执行修改或添加操作");
-            oCS.AppendLine("   If Not Request.Form[\"Operation\"] Is Nothing Then");
-            oCS.AppendLine("      If Request.Form[\"Operation\"] = \"update\" Then ");
+            oCS.AppendLine("   If Not Request.Form(\"TableOperation\") Is Nothing Then");
+            oCS.AppendLine("      If Request.Form(\"TableOperation\") = \"update\" Then ");
             oCS.AppendLine("         entity.Update()");
             oCS.AppendLine("      Else");
             oCS.AppendLine("         entity.Insert()");
@@ -202,7 +205,7 @@ namespace Elvitra.PrileRa
             oCS.AppendLine("");
             oCS.AppendLine("<div style=\"width:918px;padding:20px;padding-top:10px;text-align:left;font-size:12px;font-family:verdana,宋体;color:#000033;background-color:#FFFFFF;\">");
             oCS.AppendLine("<table width=\"918\" cellpadding=\"0\" cellspacing=\"0\" border=\"1\" bordercolor=\"#666666\" style=\"border-collapse:collapse;padding:4px;\">");
-            oCS.AppendLine("<form id=\"form1\" name=\"form1\" action=\"" + this.Name + ".aspx\" method=\"post\">");
+            oCS.AppendLine("<form id=\"form1\" name=\"form1\" action=\"" + this.Name + ".aspx?" + this.Primary + "=<% =entity." + this.Primary + " %>\" method=\"post\">");
             oCS.AppendLine("<tr><td></td><td><a href=\"" + this.Name + ".aspx\">新建</a><input type=\"hidden\" id=\"TableOperation\" name=\"TableOperation\" value=\"<% =operation %>\"></td></tr>");
             for(int i = 0; i < Count; i++)
             {
@@ -216,7 +219,7 @@ namespace Elvitra.PrileRa
                     oCS.AppendLine("</tr>");
                 }
             }
-             
+            oCS.AppendLine("<tr><td></td><td><input type=\"submit\" value=\"保存\"></td></tr>");
             oCS.AppendLine("</form>");
             oCS.AppendLine("</table>");
             oCS.AppendLine("<br>");

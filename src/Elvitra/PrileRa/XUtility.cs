@@ -78,7 +78,6 @@ namespace Elvitra.PrileRa
                 else if (Typename=="tinyint") return true;
                 else if (Typename=="bit") return true;
                 else if (Typename=="bigint") return true;
-				else if (Typename=="uniqueidentifier") return true;
                 
                 return false;
             }
@@ -105,6 +104,7 @@ namespace Elvitra.PrileRa
                 else if (Typename=="varchar") return true;
                 else if (Typename=="nchar") return true;
                 else if (Typename=="nvarchar") return true;
+				else if (Typename=="uniqueidentifier") return true;
                 return false;
             }
         }
@@ -342,14 +342,14 @@ namespace Elvitra.PrileRa
 					field.IsIndentity = "false";
 					// For "id int IDENTITY (1, 1) NOT NULL ," the third token is "IDENTITY", so
 					// the column is marked as identity.
-					if (Normalize(elems[2]).ToUpper()=="IDENTITY")
+					if (elems.Length > 2 && Normalize(elems[2]).ToUpper()=="IDENTITY")
 					{
                         field.IsIndentity = "true";
 					}
-				} else
+				} else if (elems.Length > 2)
 				{
                     // Sized types take the third token: "cGamename varchar (16) ..." gives Bytes
-                    // "16".
+                    // "16"; a line without it keeps Bytes "0".
                     field.Bytes = Normalize(elems[2]);
 				}
                 
