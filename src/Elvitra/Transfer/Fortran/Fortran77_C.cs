@@ -328,7 +328,7 @@ namespace Elvitra.Transfer.Fortran
             string name = "";
             name = dim.Split(' ')[0];
             VarsInfo vi = (VarsInfo)hashOfvars[name];
-            if (vi != null)
+            if (vi != null && !vi.IsParams)
             {
                 if (vi.Array == "yes")
                 {
@@ -438,7 +438,7 @@ namespace Elvitra.Transfer.Fortran
 
         /// <summary>
         /// Uses the same depth-0 comma splitting as VarDimension, but emits declarations. Variables
-        /// used as parameters were already marked Declared and still produce text here.
+        /// used as parameters are declared by the signature, so VarDeclare gives them no text.
         /// </summary>
         private string LINE_DIMENSION(string inputString, string defaultType)
         {
@@ -582,23 +582,26 @@ namespace Elvitra.Transfer.Fortran
                     {
                         vi.IsParams = true;
                         vi.Declared = true;
+                        // An untyped parameter is INTEGER when its name starts with I to N, else REAL.
+                        if (vi.Type == "") vi.Type = "IJKLMN".IndexOf(vi.Name.Substring(0, 1)) >= 0 ? "int" : "double";
+                        string type = vi.Type == "boolean" ? "bool" : (vi.Type == "complex" ? "Complex" : vi.Type);
                         if (vi.Array == "yes")
                         {
                             // A parameter array with more than 5 dimensions gets no signature
                             // entry, though its doc line is still written.
                             if (vi.Name != "*")
                             {
-                                if (vi.ArrayLength == 1) pub = pub + vi.Type + "[] " + vi.Name + ",";
-                                if (vi.ArrayLength == 2) pub = pub + vi.Type + "[,] " + vi.Name + ",";
-                                if (vi.ArrayLength == 3) pub = pub + vi.Type + "[,,] " + vi.Name + ",";
-                                if (vi.ArrayLength == 4) pub = pub + vi.Type + "[,,,] " + vi.Name + ",";
-                                if (vi.ArrayLength == 5) pub = pub + vi.Type + "[,,,,] " + vi.Name + ",";
+                                if (vi.ArrayLength == 1) pub = pub + type + "[] " + vi.Name + ",";
+                                if (vi.ArrayLength == 2) pub = pub + type + "[,] " + vi.Name + ",";
+                                if (vi.ArrayLength == 3) pub = pub + type + "[,,] " + vi.Name + ",";
+                                if (vi.ArrayLength == 4) pub = pub + type + "[,,,] " + vi.Name + ",";
+                                if (vi.ArrayLength == 5) pub = pub + type + "[,,,,] " + vi.Name + ",";
                                 outstr = outstr + "/// <param name=\"" + ss[i] + "\">" + vi.Type + "型数组</param>\r\n";
                             }
                         }
                         else
                         {
-                            pub = pub + vi.Type + " " + vi.Name + ",";
+                            pub = pub + type + " " + vi.Name + ",";
                             outstr = outstr + "/// <param name=\"" + ss[i] + "\">" + vi.Type + "型</param>\r\n";
                         }
                     }
@@ -672,9 +675,9 @@ namespace Elvitra.Transfer.Fortran
             else
             {
                 vf.Declared = true;
-                // A parameter used as the loop variable already exists, so "int" is left out to
-                // avoid a redeclaration in the method scope.
-                if (vf.IsParams)
+                // A parameter, or a variable that a type statement declared, already exists, so
+                // "int" is left out to avoid a redeclaration in the method scope.
+                if (vf.IsParams || vf.Type != "")
                 {
                     string o1 = "";
                     if (step == "1") o1 = "for(" + strs[2] + "=" + strs[3] + "; " + strs[2] + "<=" + strs[4] + "; " + strs[2] + "++) {";
@@ -781,15 +784,15 @@ namespace Elvitra.Transfer.Fortran
 
         private string LINE_IF_ELSE(string inputString, int index)
         {
-            // The previous block is closed before the else opens. ELSE IF is tested earlier in
-            // Transfer, so only a plain ELSE reaches this.
+            // The previous block is closed before the else opens. ELSE IF and ELSEIF are tested
+            // earlier in Transfer, so only a plain ELSE reaches this.
             string s=inputString.Replace("ELSE","}\r\nelse {");
             return s;
         }
 
         private string LINE_IF_ELSE_IF(string inputString, int index)
         {
-            string s = inputString.Replace("ELSE IF", "}\r\nelse if");
+            string s = inputString.Replace("ELSEIF", "ELSE IF").Replace("ELSE IF", "}\r\nelse if");
             s = s.Replace("THEN", " {");
             return s;
         }
@@ -827,8 +830,9 @@ namespace Elvitra.Transfer.Fortran
                 }
             }
             // The last label in the list is found. Scanning backward from just above its line, the
-            // first plain GOTO is taken as the common exit. Its target line becomes the closing
-            // "}", and every "GOTO exit" from the switch down to it becomes "break;".
+            // first plain GOTO is taken as the common exit. Its target line becomes the last
+            // "break;" and the closing "}", and every "GOTO exit" from the switch down to it
+            // becomes "break;".
             int lastIndex = int.Parse(strs[1].Replace("(", "").Replace(")", "").Split(',')[strs[1].Replace("(", "").Replace(")", "").Split(',').Length-1]);
             LabelInfo last = (LabelInfo)hashOflabels[lastIndex];
             if (last != null)
@@ -854,7 +858,8 @@ namespace Elvitra.Transfer.Fortran
                     LabelInfo lastcase = (LabelInfo)hashOflabels[int.Parse(strs2[1])];
                     if (lastcase != null)
                     {
-                        BufferSet(lastcase.Line, "}");
+                        // The last case needs its break before the switch closes.
+                        BufferSet(lastcase.Line, "break;\r\n}");
                         for (int i = index; i < lastcase.Line; i++)
                         {
                             BufferSet(i, BufferGet(i).Replace("GOTO " + strs2[1], "break;"));
@@ -924,8 +929,8 @@ namespace Elvitra.Transfer.Fortran
 
         private string Transfer(string inputString, int index)
         {
-            // Removing the space before "(" lets "IF (" and "GOTO (" match the "IF(" and "GOTO ("
-            // prefix tests below.
+            // Removing the space before "(" lets "IF (" and "GOTO (" match the "IF(" and "GOTO("
+            // prefix tests below; LINE_GOTO gets its space back.
             inputString = inputString.Replace(" (", "(");
             if (inputString.StartsWith("SUBROUTINE "))
             {
@@ -961,13 +966,20 @@ namespace Elvitra.Transfer.Fortran
                 FirstValidLine = index + 1;
                 return LINE_DIMENSION(inputString.Replace("INTEGER ", ""), "int");
             }
+            else if (inputString.StartsWith("DOUBLE "))
+            {
+                FirstValidLine = index + 1;
+                return LINE_DIMENSION(inputString.Replace("DOUBLE ", ""), "double");
+            }
             else if (inputString.StartsWith("CHARACTER") && inputString.Contains("*"))
             {
                 FirstValidLine = index + 1;
+                // A length written after a name ("NAME*20") is dropped with its '*'; a length
+                // after CHARACTER is the first word and is skipped.
                 string instr = inputString.Replace("CHARACTER", "");
-                instr = instr.Replace("*", "").Trim();
+                instr = Regex.Replace(instr, @"(\w)\*\d+", "$1").Replace("*", "").Trim();
                 int ds = instr.IndexOf(" ");
-                instr = instr.Substring(ds);
+                instr = instr.Substring(ds + 1);
                 return LINE_DIMENSION(instr.Trim(), "string");
             }
             else if (inputString.StartsWith("LOGICAL "))
@@ -996,7 +1008,7 @@ namespace Elvitra.Transfer.Fortran
             {
                 return LINE_IF(inputString, index);
             }
-            else if (inputString.StartsWith("ELSE IF("))
+            else if (inputString.StartsWith("ELSE IF(") || inputString.StartsWith("ELSEIF("))
             {
                 return LINE_IF_ELSE_IF(inputString, index);
             }
@@ -1019,9 +1031,9 @@ namespace Elvitra.Transfer.Fortran
                 FirstValidLine = index + 1;
                 return LINE_DATA(inputString, index);
             }
-            else if (inputString.StartsWith("GOTO ("))
+            else if (inputString.StartsWith("GOTO("))
             {
-                return LINE_GOTO(inputString, index);
+                return LINE_GOTO(inputString.Replace("GOTO(", "GOTO ("), index);
             }
             else if (inputString == "END")
             {
@@ -1091,9 +1103,9 @@ namespace Elvitra.Transfer.Fortran
                     var fi = (FunctionInfo)hashOffunctions[word];
                     if (fi != null)
                     {
-                        // The mapped ReplaceName is not used. The name is title-cased under Math,
-                        // so ABS becomes Math.Abs, while names such as DMOD become Math.Dmod.
-                        instr = instr.Substring(0, i - word.Length) + "Math." + word.Substring(0, 1).ToUpper() + word.Substring(1).ToLower() + "(" + instr.Substring(i+1);
+                        // The name is replaced from the table, so ABS and DSQRT become Math.Abs and
+                        // Math.Sqrt.
+                        instr = instr.Substring(0, i - word.Length) + fi.ReplaceName + "(" + instr.Substring(i+1);
                     }
                     word = "";
                     continue;
@@ -1149,11 +1161,11 @@ namespace Elvitra.Transfer.Fortran
 
         /// <summary>
         /// Multi-line results from Transfer become one CodeInfo per line, and each copy keeps the
-        /// original Label and Goto. The temporary buffer holds 2000 lines, fewer than CodeBuffer.
+        /// original Label and Goto. The temporary buffer holds as many lines as CodeBuffer.
         /// </summary>
         private void LINES_SPLIT()
         {
-            CodeInfo[] newbuffer = new CodeInfo[2000];
+            CodeInfo[] newbuffer = new CodeInfo[CodeBuffer.Length];
             int NewLines = 0;
             for (int i = 0; i < CodeLines; i++)
             {
@@ -1235,7 +1247,8 @@ namespace Elvitra.Transfer.Fortran
                 {
                     continue;
                 }
-                if (s == "CONTINUE;") { s = "continue;"; }
+                // A DO loop's CONTINUE became "}" already; any other does nothing.
+                if (s == "CONTINUE;") { s = "// CONTINUE"; }
                 if (s.StartsWith("return;") && i >= CodeLines - 2)
                 {
                     s = "";
@@ -1268,9 +1281,8 @@ namespace Elvitra.Transfer.Fortran
                 if (ci.Buffer.Length < 6) continue;
                 int n = ci.Buffer.IndexOf("GOTO ");
                 if (n < 0) continue;
-                // Only a purely numeric target qualifies. The trailing ";" fails this check unless
-                // it was removed earlier.
-                if (ci.Buffer.Substring(n + 5) != PureNumber(ci.Buffer.Substring(n + 5))) continue;
+                // Only a purely numeric target qualifies, apart from the ";" that LINES_ARRAY added.
+                if (ci.Buffer.Substring(n + 5).Replace(";", "") != PureNumber(ci.Buffer.Substring(n + 5).Replace(";", ""))) continue;
                 int number = int.Parse(ci.Buffer.Substring(n + 5).Replace(";",""));
                 for (int j = i-1; j >0; j--)
                 {
@@ -1347,11 +1359,12 @@ namespace Elvitra.Transfer.Fortran
 
         /// <summary>
         /// Any GOTO left over is commented out inside the statement, so the output still compiles.
+        /// A GOTO that LINES_GOTO_OPTIMIZATION turned into continue already keeps it in a comment.
         /// </summary>
         private string Publish_GOTO(string v)
         {
             string outStr = v;
-            if (!v.Contains("GOTO ")) return outStr;
+            if (!v.Contains("GOTO ") || v.Contains("continue;")) return outStr;
             outStr = outStr.Replace("GOTO ", "/* GOTO ");
             outStr = outStr.Replace(";", " */;");
             return outStr;
@@ -1469,8 +1482,13 @@ namespace Elvitra.Transfer.Fortran
                 else
                 {
                     // Columns 1 to 6 hold the label and the continuation mark, so the first
-                    // statement text starts at index 6. This call assumes the line is at least 7
-                    // characters long.
+                    // statement text starts at index 6; a shorter line, or text in the label
+                    // columns, is not fixed form.
+                    if (str.Length < 7 || str.Substring(0, 5).Trim() != PureNumber(str.Substring(0, 5)).Trim())
+                    {
+                        Err.AppendLine("// 错误:语句必须从第7列开始,前5列只能是标号: " + str.Trim());
+                        return "!语句必须从第7列开始,前5列只能是标号: " + str.Trim() + "!";
+                    }
                     if (firstValidLine == "") firstValidLine = str.Substring(6).Trim();
                     // A character other than blank or '0' in column 6 marks a continuation line.
                     // Its text from column 7 onward is appended to the open statement, so "      X
@@ -1577,14 +1595,15 @@ namespace Elvitra.Transfer.Fortran
                 if (strInput.StartsWith("DIMENSION ")) VarDimension(strInput.Trim().Replace("DIMENSION ", ""), "");
                 else if (strInput.StartsWith("REAL ")) VarDimension(strInput.Trim().Replace("REAL ", ""), "double");
                 else if (strInput.StartsWith("INTEGER ")) VarDimension(strInput.Trim().Replace("INTEGER ", ""), "int");
+                else if (strInput.StartsWith("DOUBLE ")) VarDimension(strInput.Trim().Replace("DOUBLE ", ""), "double");
                 else if (strInput.StartsWith("LOGICAL ")) VarDimension(strInput.Trim().Replace("LOGICAL ", ""), "boolean");
                 else if (strInput.StartsWith("COMPLEX ")) VarDimension(strInput.Trim().Replace("COMPLEX ", ""), "complex");
                 else if (strInput.StartsWith("CHARACTER") && strInput.Contains("*"))
                 {
                     instr = strInput.Trim().Replace("CHARACTER", "");
-                    instr = instr.Replace("*", "").Trim();
+                    instr = Regex.Replace(instr, @"(\w)\*\d+", "$1").Replace("*", "").Trim();
                     int ds = instr.IndexOf(" ");
-                    instr = instr.Substring(ds);
+                    instr = instr.Substring(ds + 1);
                     VarDimension(instr.Trim(), "string");
                 }
                 else
