@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Elvitra.WinControls;
@@ -30,6 +31,22 @@ namespace XToken.Tests
                 box.NewLine("20", "b", Color.Red);
                 Assert.Equal(new[] { "a", "b", "" }, box.Lines);
                 Assert.Equal(new[] { "10", "20" }, box.LineId.Text.Replace("\r", "").TrimEnd().Split('\n'));
+            }
+        }
+
+        [Fact]
+        public void TwoBoxesThatFollowEachOtherPassAScrollOnce()
+        {
+            using (adScrollRichTextBox a = new adScrollRichTextBox())
+            using (adScrollRichTextBox b = new adScrollRichTextBox())
+            {
+                a.SendMessageEvent += b.Scroll;
+                b.SendMessageEvent += a.Scroll;
+                int heard = 0;
+                b.SendMessageEvent += m => heard++;
+                // A scroll handed to a box is its own, not one to pass on again.
+                a.Scroll(Message.Create(IntPtr.Zero, 0x115, IntPtr.Zero, IntPtr.Zero));
+                Assert.Equal(0, heard);
             }
         }
 

@@ -64,9 +64,9 @@ namespace Elvitra.WinControls
         {
             IntPtr hwnd = this.Handle;
             // The message is retargeted at this control's handle but keeps its scroll code, so the
-            // same scroll action applies here.
+            // same scroll action applies here; the base class handles it, so it is not raised again.
             poMsg.HWnd = this.Handle;
-            WndProc(ref poMsg);
+            base.WndProc(ref poMsg);
         }
 
         public void NewLineNo(string pcLineNo)

@@ -123,10 +123,10 @@ namespace Elvitra.WinControls {
         public void Scroll(Message poMsg) {
             IntPtr loReceiverHandle = this.Handle;
 
-            // The message is readdressed to this box. Passing it through WndProc also raises it to
-            // this box's own listeners.
+            // The message is readdressed to this box and handled by the base class, so it is not
+            // raised again to this box's own listeners; two boxes may follow each other.
             poMsg.HWnd = loReceiverHandle;
-            WndProc(ref poMsg);
+            base.WndProc(ref poMsg);
         }
 
 
@@ -150,7 +150,8 @@ namespace Elvitra.WinControls {
             SelectionBackColor = poBackColor;
 
             AppendText(pcLine + "\r\n");
-            _LineId.NewLineNo(pcLineNo);
+            // With AutoLineId on, OnTextChanged has numbered the gutter already.
+            if (!_AutoLineId) _LineId.NewLineNo(pcLineNo);
         }
 
         public void SetValue(string pcAllLine) {
