@@ -35,7 +35,7 @@ namespace XToken.Tests
         }
 
         [Fact]
-        public void TwoBoxesThatFollowEachOtherPassAScrollOnce()
+        public void TwoBoxesThatFollowEachOtherDoNotHandAScrollBackAgain()
         {
             using (adScrollRichTextBox a = new adScrollRichTextBox())
             using (adScrollRichTextBox b = new adScrollRichTextBox())

@@ -216,9 +216,12 @@ namespace Elvitra.PrileRa {
 			sb.AppendLine("            sql.Append(\"EXEC [dbo].[" + Prefix + "_Update] \");");
 			// The key goes first when it is not among the Operated values, so the procedure knows
 			// which row to update.
-			for (int i = 0; i < Count; i++)
-				if (Fields[i].Name == Primary && Fields[i].Operated != "true")
+			for (int i = 0; i < Count; i++) {
+				field = Fields[i];
+				if (field.Name == Primary && field.Operated != "true") {
 					sb.AppendLine("            sql.Append(_" + Primary + ".ToString() + \",\");");
+				}
+			}
 			for (int i = 0; i < Count; i++) {
 				field = Fields[i];
 				string conjoint;
