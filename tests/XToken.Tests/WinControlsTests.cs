@@ -45,7 +45,7 @@ namespace XToken.Tests
                 int heard = 0;
                 b.SendMessageEvent += m => heard++;
                 // A scroll handed to a box is its own, not one to pass on again.
-                a.Scroll(Message.Create(IntPtr.Zero, 0x115, IntPtr.Zero, IntPtr.Zero));
+                a.Scroll(Message.Create(IntPtr.Zero, (int)ApiVariableEnum.WM_VSCROLL, IntPtr.Zero, IntPtr.Zero));
                 Assert.Equal(0, heard);
             }
         }

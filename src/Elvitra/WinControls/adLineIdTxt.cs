@@ -6,7 +6,7 @@ namespace Elvitra.WinControls
 
     public class adLineIdTxt : System.Windows.Forms.RichTextBox
     {
-        private SendMessage d;
+        private SendMessage _SendMessage;
 
         protected override void Dispose(bool disposing)
         {
@@ -34,8 +34,8 @@ namespace Elvitra.WinControls
 
         public event SendMessage SendMessageEvent
         {
-            add { d += value; }
-            remove { d -= value; }
+            add { _SendMessage += value; }
+            remove { _SendMessage -= value; }
         }
 
         public adLineIdTxt()
@@ -47,22 +47,21 @@ namespace Elvitra.WinControls
         }
 
         /// <summary>
-        /// Vertical scroll messages (0x115, as marked) go to subscribers before this box scrolls
+        /// Vertical scroll messages go to subscribers before this box scrolls
         /// itself, so a paired line-number box can replay the same action.
         /// </summary>
         protected override void WndProc(ref Message m)
         {
-            if (m.Msg == 0x115) //WM_VSCROLL 
+            if (m.Msg == (int)ApiVariableEnum.WM_VSCROLL)
             {
-                if (d != null)
-                    d(m);
+                if (_SendMessage != null)
+                    _SendMessage(m);
             }
             base.WndProc(ref m);
         }
 
         public void Scroll(Message poMsg)
         {
-            IntPtr hwnd = this.Handle;
             // The message is retargeted at this control's handle but keeps its scroll code, so the
             // same scroll action applies here; the base class handles it, so it is not raised again.
             poMsg.HWnd = this.Handle;

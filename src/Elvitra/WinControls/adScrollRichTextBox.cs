@@ -108,10 +108,10 @@ namespace Elvitra.WinControls {
         }
 
         protected override void WndProc(ref Message m) {
-            // Scroll, wheel and the two raw message codes go to listeners before this box handles
-            // them.
+            // Scroll, wheel, EM_SCROLL and BM_CLICK messages go to listeners before this box
+            // handles them.
             if (m.Msg == adScrollRichTextBox.WM_HSCROLL
-                || m.Msg == adScrollRichTextBox.WM_VSCROLL || m.Msg == adScrollRichTextBox.WM_MOUSEWHEEL || m.Msg == 0x00B5 || m.Msg == 0x00F5) {
+                || m.Msg == adScrollRichTextBox.WM_VSCROLL || m.Msg == adScrollRichTextBox.WM_MOUSEWHEEL || m.Msg == (int)ApiVariableEnum.EM_SCROLL || m.Msg == (int)ApiVariableEnum.BM_CLICK) {
                 if (_SendMessage != null) _SendMessage(m);
             }
             base.WndProc(ref m);
@@ -121,11 +121,9 @@ namespace Elvitra.WinControls {
         /// </summary>
         /// <param name="poMsg">Message消息</param>
         public void Scroll(Message poMsg) {
-            IntPtr loReceiverHandle = this.Handle;
-
             // The message is readdressed to this box and handled by the base class, so it is not
             // raised again to this box's own listeners; two boxes may follow each other.
-            poMsg.HWnd = loReceiverHandle;
+            poMsg.HWnd = this.Handle;
             base.WndProc(ref poMsg);
         }
 
@@ -210,8 +208,7 @@ namespace Elvitra.WinControls {
         private int _VPrePosition = 0;
         private void VerticalScrollNew(RichTextBox sender, RichTextBox receiver) {
 
-            // 0x01 selects the vertical scroll bar, the same value as SBS_VERT.
-            int y = GetScrollPos(sender.Handle, 0x01);
+            int y = GetScrollPos(sender.Handle, SBS_VERT);
 
             // The message is posted only when the position has moved, so repeated scroll events at
             // one position post nothing.
