@@ -189,7 +189,7 @@ namespace Elvitra.Transfer
             return false;
         }
 
-        private bool Char_IsAlter(char v)
+        private bool Char_IsEscape(char v)
         {
             if (LanguageName == "C#" || LanguageName == "C" || LanguageName.Contains("JAVA"))
                 if (v == '\\') return true;
@@ -210,7 +210,7 @@ namespace Elvitra.Transfer
         {
 
         }
-        private bool Word_IsReversed(string v)
+        private bool Word_IsReserved(string v)
         {
             // Keys are matched upper-cased, so lookup ignores case; true only when the entry's
             // Type matches.
@@ -327,7 +327,7 @@ namespace Elvitra.Transfer
                     {
                         // For C#, C and the JAVA languages, a backslash and the next character are
                         // taken as a pair, so an escaped quote does not close the literal.
-                        if (Char_IsAlter(cs[i]) && i + 1 < cs.Length)
+                        if (Char_IsEscape(cs[i]) && i + 1 < cs.Length)
                         {
                             ts = ts + cs[i].ToString() + cs[i + 1].ToString();
                             i += 2;
@@ -349,7 +349,7 @@ namespace Elvitra.Transfer
                         }
 
                     }
-                    ts = Line_TokenAdd(ref tk, ts); ;
+                    ts = Line_TokenAdd(ref tk, ts);
                     cp = ' ';
                 }
                 else if (cs[i] == '.')
@@ -374,15 +374,14 @@ namespace Elvitra.Transfer
 
         private string Line_Print(ArrayList tk)
         {
-            System.Text.StringBuilder X = new System.Text.StringBuilder();
+            StringBuilder sb = new StringBuilder();
 
             for (int j = 1; j < tk.Count; j++)  // don't print j=0 'IDX'
             {
-                string str = (string)tk[j];                
-                X.Append(str + " ");
+                sb.Append(tk[j] + " ");
             }
 
-            return X.ToString();
+            return sb.ToString();
         }
 
         ///////////////////////////////////////////////////////////////////
@@ -414,10 +413,9 @@ namespace Elvitra.Transfer
         ///////////////////////////////////////////////////////////////////   
         public string Execute(string Source, bool delSpace, bool delMarks)
         {            
-            string s = Source;            
             // Splitting on '\n' alone still handles CRLF text because each line is trimmed, which
             // removes the '\r'.
-            string[] v = s.Split(new char[] { '\n' });                                              
+            string[] v = Source.Split(new char[] { '\n' });                                              
 
             StringBuilder buf = new StringBuilder();
             bool marksmodel;   //block mark model
