@@ -1130,12 +1130,11 @@ namespace Elvitra.Transfer.Fortran
                     word = "";
                     continue;
                 }
-                int lt = i;
                 // Only the matching ")" becomes "]", found by counting nested "(" from the
                 // opening. Inner calls keep their parentheses, so A(I,F(J)) becomes A[I,F(J)].
-                instr = instr.Substring(0, lt) + "[" + instr.Substring(lt + 1);
+                instr = instr.Substring(0, i) + "[" + instr.Substring(i + 1);
                 int n = 0;
-                for (int j = lt + 1; j < instr.Length; j++)
+                for (int j = i + 1; j < instr.Length; j++)
                 {
                     if (instr.Substring(j, 1) == ")")
                     {
@@ -1171,7 +1170,6 @@ namespace Elvitra.Transfer.Fortran
             {
                 var ci = CodeBuffer[i];
                 string[] lines=ci.Buffer.Split('\r','\n');
-                int j = 0;
                 foreach (string s in lines)
                 {
                     if (s.Trim() == "") continue;
@@ -1183,7 +1181,6 @@ namespace Elvitra.Transfer.Fortran
                     nci.Goto = ci.Goto;
                     newbuffer[NewLines] = nci;
                     NewLines++;
-                    j++;
                 }
             }
             CodeLines = 0;
@@ -1540,11 +1537,11 @@ namespace Elvitra.Transfer.Fortran
                 if (str.Trim() == "") continue;
                 CodeInfo ci = new CodeInfo();
                 ci.Index = CodeLines;
-                // Comment lines get Type 8 and keep their text. They are never labelled and never
-                // translated.
+                // Comment lines get the Comment style and keep their text. They are never labelled
+                // and never translated.
                 if (str.StartsWith("//") || str.Trim().Length < 1)
                 {
-                    ci.Type = 8;
+                    ci.Type = (int)CodeStyle.Comment;
                     ci.Buffer = str.Trim();
                 }
                 else
