@@ -7,7 +7,7 @@ namespace Elvitra.Transfer
 	/// </summary>
 	public static partial class Pinyin
 	{
-		private static readonly string[] _spellMusicCode;
+		private static readonly string[] _spellSyllables;
 
 		private static readonly int[,] _spellCodeIndex;
 
@@ -88,7 +88,6 @@ namespace Elvitra.Transfer
 					}
 
 					int k = bytes[i];
-					string strPinYin;
 					int j;
 					switch (k)
 					{
@@ -132,15 +131,15 @@ namespace Elvitra.Transfer
 							// The table is indexed from lead 129 and trail 64, so both bounds are
 							// checked before reading it; a stored 0 or 1 gives j of 0 or less,
 							// which counts as unknown.
-							var intTmp1 = (int)bytes[i] - (int)129;
-							var intTmp2 = (int)bytes[i + 1] - (int)64;
-							if (intTmp1 < 0 || intTmp2 < 0 || intTmp1 > 125 || intTmp2 > 190)
+							var row = bytes[i] - 129;
+							var column = bytes[i + 1] - 64;
+							if (row < 0 || column < 0 || row > 125 || column > 190)
 							{
 								j = 0;
 							}
 							else
 							{
-								j = _spellCodeIndex[intTmp1, intTmp2] - 1;
+								j = _spellCodeIndex[row, column] - 1;
 							}
 
 							if (!(j > 0))
@@ -165,11 +164,11 @@ namespace Elvitra.Transfer
 								{
 									// Only the first letter is kept, so the FirstLetter result has
 									// one letter per character.
-									word = _spellMusicCode[j].Substring(0, 1);
+									word = _spellSyllables[j].Substring(0, 1);
 								}
 								else
 								{
-									word = _spellMusicCode[j];
+									word = _spellSyllables[j];
 								}
 							}
 							break;
@@ -177,10 +176,9 @@ namespace Elvitra.Transfer
 
 					if ((options & SpellOptions.FirstLetterUpper) == SpellOptions.FirstLetterUpper)
 					{
-						strPinYin = word;
-						if (strPinYin.Length > 1)
+						if (word.Length > 1)
 						{
-							word = strPinYin.Substring(0, 1).ToUpper() + strPinYin.Substring(1, strPinYin.Length - 1);
+							word = word.Substring(0, 1).ToUpper() + word.Substring(1, word.Length - 1);
 						}
 						else
 						{

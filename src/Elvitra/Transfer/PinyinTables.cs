@@ -24,12 +24,12 @@ namespace Elvitra.Transfer
 			}
 
 			// Index 0 stays unused: MakeSpellCode takes j <= 0 as unknown.
-			_spellMusicCode = new string[lines.Length + 1];
+			_spellSyllables = new string[lines.Length + 1];
 			_spellCodeIndex = new int[126, 191];
 			for (var j = 1; j <= lines.Length; j++)
 			{
 				var parts = lines[j - 1].Trim().Split(' ');
-				_spellMusicCode[j] = parts[0];
+				_spellSyllables[j] = parts[0];
 
 				var bytes = encoding.GetBytes(parts[1]);
 				for (var i = 0; i < bytes.Length - 1; i += 2)
