@@ -7,10 +7,10 @@ namespace Elvitra.Transfer {
     /// Block holds the area a group of nodes covers.
     /// </summary>
     public class FlowBlock {
-        public Rectangle Boudary;
+        public Rectangle Boundary;
         public void Expand(Rectangle boundary) {
             // Each expanded boundary adds its width plus a 30-pixel gap; only the width grows.
-            Boudary.Width += boundary.Width + 30;
+            Boundary.Width += boundary.Width + 30;
         }
     }
 
@@ -56,23 +56,21 @@ namespace Elvitra.Transfer {
                 // Placing a node under its parent: same X, 50 pixels below the parent's bottom.
                 // value must not be null, and Text should be set after this so HotPoints and
                 // Center use the new Top.
-                FlowNode prev = value;
-                _Parent = prev;
-                Top.X = prev.Top.X;
-                Top.Y = prev.Top.Y + prev.Boundary.Height + 50;
+                _Parent = value;
+                Top.X = value.Top.X;
+                Top.Y = value.Top.Y + value.Boundary.Height + 50;
             }
         }
 
         public FlowNode Brother {
             get { return _Brother; }
             set {
-                FlowNode prev = value;
-                _Brother = prev;
+                _Brother = value;
                 // Puts the node to the right of its sibling: the sibling's width plus a 60-pixel
                 // gap plus half this node's width, so Boundary should already be sized when this
                 // is set.
-                Top.X = prev.Top.X + prev.Boundary.Width + 60 + Boundary.Width / 2;
-                Top.Y = prev.Top.Y;
+                Top.X = value.Top.X + value.Boundary.Width + 60 + Boundary.Width / 2;
+                Top.Y = value.Top.Y;
             }
         }
 

@@ -19,10 +19,10 @@ namespace Elvitra.Transfer
         static private int LineWidth = 2;
 
 
-        static private void FW_SHAPE(Graphics g, Color fillColor, Color boardColor, PointF[] poly)
+        static private void FW_SHAPE(Graphics g, Color fillColor, Color borderColor, PointF[] poly)
         {
             g.FillPolygon(new SolidBrush(fillColor), poly);
-            g.DrawPolygon(new Pen(boardColor, LineWidth), poly);
+            g.DrawPolygon(new Pen(borderColor, LineWidth), poly);
         }
 
         static private void FW_ARROW(Graphics g, PointF p1, PointF p2)
@@ -110,7 +110,7 @@ namespace Elvitra.Transfer
 
         static private void FW_LOOP(Graphics g, FlowNode node)
         {
-            RectangleF rect = new RectangleF((float)(node.Top.X - node.Boundary.Width / 2), (float)node.Top.Y, (float)node.Boundary.Width, (float)node.Boundary.Height);
+            RectangleF rect = new RectangleF(node.Top.X - node.Boundary.Width / 2, node.Top.Y, node.Boundary.Width, node.Boundary.Height);
 
             // The fill is painted before the outline, as FW_SHAPE does, so the whole 2-unit border
             // stays visible.
@@ -169,10 +169,10 @@ namespace Elvitra.Transfer
             {
                 // The detour runs 60 units to the right of whichever anchor lies further right, so
                 // the vertical segment clears both nodes.
-                float xxx = p1.X > p2.X ? p1.X : p2.X;
+                float outerX = p1.X > p2.X ? p1.X : p2.X;
 
-                pointA = new PointF(xxx + 60, p1.Y);
-                pointB = new PointF(xxx + 60, p2.Y);
+                pointA = new PointF(outerX + 60, p1.Y);
+                pointB = new PointF(outerX + 60, p2.Y);
 
                 PointF[] plist = { p1, pointA, pointB, p2 };
                 g.DrawLines(new Pen(Color.Black, 1), plist);
@@ -183,10 +183,10 @@ namespace Elvitra.Transfer
             {
                 // This mirrors the right-right route and runs 60 units left of the leftmost
                 // anchor.
-                float xxx = p1.X < p2.X ? p1.X : p2.X;
+                float outerX = p1.X < p2.X ? p1.X : p2.X;
 
-                pointA = new PointF(xxx - 60, p1.Y);
-                pointB = new PointF(xxx - 60, p2.Y);
+                pointA = new PointF(outerX - 60, p1.Y);
+                pointB = new PointF(outerX - 60, p2.Y);
 
                 PointF[] plist = { p1, pointA, pointB, p2 };
                 g.DrawLines(new Pen(Color.Black, 1), plist);
