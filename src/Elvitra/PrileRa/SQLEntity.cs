@@ -41,8 +41,7 @@ namespace Elvitra.PrileRa {
 			sb.AppendLine("      #region 数据单元的成员(表的字段)");
 			sb.AppendLine("");
 
-			string strInsSQL = "";
-			string strUpdSQL = "";
+			string strColumns = "";
 			string remark;
 			SQLField field;
 			// Starts at the last index so the separator logic has a bound even if no field is
@@ -75,15 +74,12 @@ namespace Elvitra.PrileRa {
 				// column is not written.
 				if (field.Operated == "true"){
 					iSEnd = i;
-					strUpdSQL += field.Name + ",";
+					strColumns += field.Name + ",";
 				}
-				// Every field goes into strInsSQL regardless of Operated.
-				strInsSQL += field.Name + ",";
 			}
-			// Drops the trailing comma. If no field is Operated, strUpdSQL is empty and
+			// Drops the trailing comma. If no field is Operated, strColumns is empty and
 			// Substring(0, -1) throws, so at least one Operated field is required.
-			strInsSQL = strInsSQL.Substring(0, strInsSQL.Length - 1);
-			strUpdSQL = strUpdSQL.Substring(0, strUpdSQL.Length - 1);
+			strColumns = strColumns.Substring(0, strColumns.Length - 1);
 
 			sb.AppendLine("");
 			sb.AppendLine("      #endregion");
@@ -125,9 +121,9 @@ namespace Elvitra.PrileRa {
 			sb.AppendLine("         if(OperationMethod==\"sql\")");
 			sb.AppendLine("         {");
 			sb.AppendLine("            sql.Append(\"INSERT INTO \" + Database + \" \");");
-			// The column list comes from strUpdSQL, so columns and the VALUES entries below match
+			// The column list comes from strColumns, so columns and the VALUES entries below match
 			// one to one and in field order.
-			sb.AppendLine("            sql.Append(\"(" + strUpdSQL + ") \");");
+			sb.AppendLine("            sql.Append(\"(" + strColumns + ") \");");
 			sb.AppendLine("            sql.Append(\"VALUES (\");");
 			for (int i = 0; i < Count; i++) {
 				field = Fields[i];

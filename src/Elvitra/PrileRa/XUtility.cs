@@ -39,7 +39,7 @@ namespace Elvitra.PrileRa
         /// <summary>
         /// 是否自动增加值
         /// </summary>
-        public string IsIndentity;
+        public string IsIdentity;
         /// <summary>
         /// 是否说读写
         /// </summary>
@@ -59,7 +59,7 @@ namespace Elvitra.PrileRa
             Title = "";
             Typename = "varchar";
             Bytes = "0";
-            IsIndentity = "false";
+            IsIdentity = "false";
             Operated = "true";
             Validate = "integer";
             DefaultValue = "";
@@ -175,7 +175,7 @@ namespace Elvitra.PrileRa
         {
             // An identity column always becomes Primary, replacing any earlier choice; without
             // one, the first int or bigint column is used.
-            if (field.IsIndentity=="true")
+            if (field.IsIdentity=="true")
 	    		{
                 Primary = field.Name;
 	    		} else 
@@ -187,7 +187,7 @@ namespace Elvitra.PrileRa
 	    		}
 			// Identity columns and columns defaulting to getdate() are marked not writable, since
 			// the database fills them.
-			if (field.IsIndentity=="true") field.Operated="false";
+			if (field.IsIdentity=="true") field.Operated="false";
 			if (field.DefaultValue=="getdate()") field.Operated="false";
 
             Fields[Count] = field;
@@ -290,19 +290,18 @@ namespace Elvitra.PrileRa
             // Brackets and "dbo." are removed first, so "[dbo].[tblGAMES_PLAY]" arrives as
             // "tblGAMES_PLAY" and tokens split cleanly on spaces.
             string[] lines = sql.Split('\n');
-            string s,sin;
+            string sin;
             string[] elems;
             SQLField field;
 
             foreach(String l in lines)
             {
-                s = l;
-                sin = s.Trim();
+                sin = l.Trim();
                 sin = sin.Replace("\t","");
 				if (sin.Length<1) continue;
                 
 				// 分割字符串
-                elems = s.Trim().Split(' ');
+                elems = l.Trim().Split(' ');
 
                 // 判断表
                 if ( sin.StartsWith("CREATE ") )
@@ -339,12 +338,12 @@ namespace Elvitra.PrileRa
 				field.Bytes = ValidDataType( field.Typename ).ToString();
 				if (field.Bytes != "0")
 				{
-					field.IsIndentity = "false";
+					field.IsIdentity = "false";
 					// For "id int IDENTITY (1, 1) NOT NULL ," the third token is "IDENTITY", so
 					// the column is marked as identity.
 					if (elems.Length > 2 && Normalize(elems[2]).ToUpper()=="IDENTITY")
 					{
-                        field.IsIndentity = "true";
+                        field.IsIdentity = "true";
 					}
 				} else if (elems.Length > 2)
 				{
@@ -358,7 +357,7 @@ namespace Elvitra.PrileRa
 					field.Validate = "integer";
 					field.DefaultValue = "0";
 					// An identity integer defaults to 1, other integers default to 0.
-					if (field.IsIndentity=="true") field.DefaultValue = "1";
+					if (field.IsIdentity=="true") field.DefaultValue = "1";
 				}
 			    if ( field.IsFloat ) field.Validate = "float";
 				if ( field.IsString ) field.Validate = "string";
