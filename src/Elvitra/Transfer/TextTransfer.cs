@@ -228,12 +228,12 @@ namespace Elvitra.Transfer
             {
                 string[] a = src.Split('\n');
                 if (a.Length < 2) return "请输入私钥与加密字符串";
-                string n1 = a[0].Trim();
-                if (n1.Length < 8) return "第1行输入的私钥必须超过8个字母";
-                string n2 = a[1].Trim();
-                byte[] mKey = System.Text.Encoding.UTF8.GetBytes(n1.Substring(0, 8));
+                string privateKey = a[0].Trim();
+                if (privateKey.Length < 8) return "第1行输入的私钥必须超过8个字母";
+                string plainText = a[1].Trim();
+                byte[] mKey = System.Text.Encoding.UTF8.GetBytes(privateKey.Substring(0, 8));
                 byte[] mInitVector = PublicKeys;
-                byte[] mData = System.Text.Encoding.UTF8.GetBytes(n2);
+                byte[] mData = System.Text.Encoding.UTF8.GetBytes(plainText);
 
                 DESCryptoServiceProvider mProvider = new DESCryptoServiceProvider();
                 MemoryStream mStream = new MemoryStream();
