@@ -47,8 +47,8 @@ namespace Elvitra.WinControls
         }
 
         /// <summary>
-        /// Vertical scroll messages go to subscribers before this box scrolls
-        /// itself, so a paired line-number box can replay the same action.
+        /// Vertical scroll messages go to subscribers before this box scrolls itself, so a paired
+        /// line-number box can replay the same action.
         /// </summary>
         protected override void WndProc(ref Message m)
         {
